@@ -1,0 +1,1 @@
+public enum GameState { Countdown, Gamestart, Alive, Respawning, GameOver };
