@@ -109,13 +109,13 @@ public class Program {
 				Debug.Log("Squadrons: " + string.Join(", ", Singleton<SpawnManager>.Instance.squadrons.Select(s => s.name + " " + s.planes.Count)));
 			}
 			while(lines.TryDequeue(out string line)) {
-				Touch(line);
+				Press(line);
 			}
 			Thread.Sleep(Math.Max(0, (int)(Time.time * 1000 - clock.ElapsedMilliseconds)));
 		}
 	}
 
-	static void Touch (string line) {
+	static void Press (string line) {
 		string[] xy = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 		Input.touches.Clear();
 		if(line.Trim() == "replay") {
