@@ -123,7 +123,8 @@ namespace UnityEngine {
 		internal bool destroyed;
 		internal List<Component> components = new List<Component>();
 		internal override bool gone => destroyed;
-		public bool activeInHierarchy => activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
+		public bool activeInHierarchy => activeSelf && parentActive;
+		bool parentActive => transform.parent is null || transform.parent.gameObject.activeInHierarchy;
 
 		public GameObject(string name) {
 			this.name = name;
@@ -142,7 +143,7 @@ namespace UnityEngine {
 		public void SetActive(bool value) {
 			if(value == activeSelf || destroyed) return;
 			activeSelf = value;
-			if(transform.parent is null || transform.parent.gameObject.activeInHierarchy) Engine.Walk(this, value);
+			if(parentActive) Engine.Walk(this, value);
 		}
 		public static GameObject Find(string name) => Engine.objects.Find(g => g.activeInHierarchy && g.name == name);
 	}
@@ -313,7 +314,9 @@ namespace UnityEngine {
 			for(int i = 0; i < all.Length; i++) {
 				for(int j = i + 1; j < all.Length; j++) {
 					Collider2D a = all[i], b = all[j];
-					if(Vector3.Distance(a.transform.position, b.transform.position) >= a.radius + b.radius || !now.Add((a, b)) || touching.Contains((a, b))) continue;
+					if(Vector3.Distance(a.transform.position, b.transform.position) >= a.radius + b.radius) continue;
+					now.Add((a, b));
+					if(touching.Contains((a, b))) continue;
 					if(!a.gameObject.activeInHierarchy || !b.gameObject.activeInHierarchy || a.isTrigger && b.isTrigger) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
 					Hit(a, b, trigger);
