@@ -32,7 +32,8 @@ public class GameoverScreenController : MonoBehaviour {
 			gameObject.SetActive(true);
 			winnerStuff.SetActive(Singleton<ScoreManager>.Instance.winner.isPlayer);
 			loserStuff.SetActive(!Singleton<ScoreManager>.Instance.winner.isPlayer);
-			int gamesWon = PlayerPrefs.GetInt ("GAMES_WON", 0) + 1;
+			bool won = Singleton<ScoreManager>.Instance.winner.isPlayer;
+			int gamesWon = PlayerPrefs.GetInt ("GAMES_WON", 0) + (won ? 1 : 0);
 			victoriesleftText.text = string.Empty;
 
 			List<KeyValuePair<SquadronController, int>> sortedScores = Singleton<ScoreManager>.Instance.GetFinalScores();
@@ -62,14 +63,14 @@ public class GameoverScreenController : MonoBehaviour {
 
 			if(gamesWon >= 6) {
 				PlayerPrefs.SetInt ("UNLOCKED_PLANES", 2);
-				if(gamesWon == 6) {
+				if(gamesWon == 6 && won) {
 					victoriesleftText.text = "You unlocked the F16 plane!";
 				}
 			} else {
 				victoriesleftText.text = "Only " + (6 - gamesWon) + " more victories to unlock your next plane!";
 				if(gamesWon >= 3) {
 					PlayerPrefs.SetInt ("UNLOCKED_PLANES", 1);
-					if(gamesWon == 3) {
+					if(gamesWon == 3 && won) {
 						victoriesleftText.text = "You unlocked the SPITFIRE plane!";
 					}
 				} else {

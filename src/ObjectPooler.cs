@@ -69,7 +69,7 @@ public class ObjectPooler : Singleton<ObjectPooler> {
 		}
 		if(pool.originalInfo.isExpandable) {
 			GameObject go = Instantiate(pool.originalInfo.prefab);
-			go.SetActive(false);
+			go.SetActive(true);
 			pool.pool.Add(go);
 			return go;
 		}

@@ -55,7 +55,7 @@ public class PlayerInput : MonoBehaviour {
 			}
 			
 			joyStickBtn.position = cam.ViewportToScreenPoint(touchStartPos + relativePos);
-			relativePos.y *= Screen.height/Screen.width;
+			relativePos.y *= (float)Screen.height/Screen.width;
 			InputDir = relativePos * 20;
 		} else {
 			touching = false;

@@ -62,6 +62,10 @@ public class GameTests {
 		Assert.True(player.transform.position.x > 5);
 		Vector3 cam = Camera.main.transform.position;
 		Assert.Equal((player.transform.position.x, player.transform.position.y), (cam.x, cam.y));
+		// a drag up and right by the same pixels steers at 45 degrees
+		Input.touches[0] = new Touch { position = new Vector2(640, 1060) };
+		Play(1 / 60f);
+		Assert.Equal(player.moveSpeed.x, player.moveSpeed.y, 1);
 	}
 
 	// holds the squadron in place until it picks the heading
@@ -176,12 +180,20 @@ public class GameTests {
 			Assert.Equal(i > 0, GameObject.Find("Loser") != null);
 		}
 		Assert.Equal(1, PlayerPrefs.GetInt("GAMES_WON", 0));
+		Assert.Equal("Only 2 more victories to unlock your next plane!", Shown("Victories"));
+		// a loss unlocks nothing
+		PlayerPrefs.SetInt("GAMES_WON", 2);
+		GameManager.ChangeState(GameState.GameOver);
 		Assert.Equal("Only 1 more victories to unlock your next plane!", Shown("Victories"));
+		Assert.Equal(0, PlayerPrefs.GetInt("UNLOCKED_PLANES", 0));
+		PlayerPrefs.SetInt("GAMES_WON", 3);
+		GameManager.ChangeState(GameState.GameOver);
+		Assert.Equal("Only 3 more victories to unlock your next plane!", Shown("Victories"));
 
 		player.AddPlane(Vector3.zero, false);
 		player.AddPlane(Vector3.zero, false);
 		foreach(string plane in new[] { "SPITFIRE", "F16" }) {
-			PlayerPrefs.SetInt("GAMES_WON", PlayerPrefs.GetInt("GAMES_WON", 0) == 1 ? 2 : 5);
+			PlayerPrefs.SetInt("GAMES_WON", plane == "F16" ? 5 : 2);
 			GameManager.ChangeState(GameState.GameOver);
 			Assert.Equal("You unlocked the " + plane + " plane!", Shown("Victories"));
 		}
@@ -201,7 +213,8 @@ public class GameTests {
 		ObjectPooler pooler = go.AddComponent<ObjectPooler>();
 		pooler.pooledObjects = new[] {
 			new ObjectPooler.PooledObject { tag = "a", prefab = new GameObject("a"), numToPool = 2 },
-			new ObjectPooler.PooledObject { tag = "kept", prefab = new GameObject("kept"), numToPool = 1, notCleared = true }
+			new ObjectPooler.PooledObject { tag = "kept", prefab = new GameObject("kept"), numToPool = 1, notCleared = true },
+			new ObjectPooler.PooledObject { tag = "more", prefab = new GameObject("more"), isExpandable = true }
 		};
 		go.SetActive(true);
 		GameObject first = pooler.GetObject("a");
@@ -209,6 +222,7 @@ public class GameTests {
 		Assert.NotSame(first, pooler.GetObject("a"));
 		Assert.Null(pooler.GetObject("a"));
 		Assert.Null(pooler.GetObject("b"));
+		Assert.True(pooler.GetObject("more").activeSelf);
 		GameObject kept = pooler.GetObject("kept");
 		pooler.DestroyAll();
 		Assert.False(first.activeSelf);
