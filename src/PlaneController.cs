@@ -40,16 +40,15 @@ public class PlaneController : MonoBehaviour {
 	}
 
 	public void Move (Vector2 direction, Vector2 offset, float speedDamp) {
-		Vector3 prevDir = trans.right;
-		child.localEulerAngles = new Vector3(0, Mathf.Clamp(Vector3.Dot(trans.right, (Vector3)(direction + offset)) * -rotateSpeed, -90, 90), 0);
-		trans.rotation = Quaternion.RotateTowards(trans.rotation, Quaternion.FromToRotation(Vector3.up, (Vector3)(direction + offset/2)), rotateSpeed * 1.3f);
+		child.localEulerAngles = new Vector3(0, Mathf.Clamp(Vector3.Dot(trans.right, direction + offset) * -rotateSpeed, -90, 90), 0);
+		trans.rotation = Quaternion.RotateTowards(trans.rotation, Quaternion.FromToRotation(Vector3.up, direction + offset/2), rotateSpeed * 1.3f);
 
 		speed = direction.magnitude/speedDamp;
 		prevRot = trans.up;
 	}
 
 	void FixedUpdate() {
-		body.MovePosition((Vector2)(trans.position + trans.up * (Mathf.Clamp(speed, 10, 25) + boost) * Time.fixedDeltaTime * 1.3f));
+		body.MovePosition(trans.position + trans.up * (Mathf.Clamp(speed, 10, 25) + boost) * Time.fixedDeltaTime * 1.3f);
 	}
 
 	void ChangeBoost () {
