@@ -50,14 +50,14 @@ public class AIInput : MonoBehaviour {
 				alarm = Random.Range (4f, 8f);
 			}
 
-			float balloonDist = 30, balloonMaxDist = 50;
+			float balloonDist = 30, attackDist = 50;
 			foreach(SquadronController squad in Singleton<SpawnManager>.Instance.squadrons) {
 				if(squad == controller) {
 					continue;
 				}
 				Vector2 checkDir = (Vector2)squad.transform.position - squad.moveSpeed * 0.25f - (Vector2)trans.position;
-				if(squad.planes.Count > 0 && squad.planes.Count <= planeCount + 1 && checkDir.magnitude < balloonMaxDist) {
-					balloonMaxDist = checkDir.magnitude;
+				if(squad.planes.Count > 0 && squad.planes.Count <= planeCount + 1 && checkDir.magnitude < attackDist) {
+					attackDist = checkDir.magnitude;
 					attackDir = checkDir;
 				}
 			}
