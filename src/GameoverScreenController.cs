@@ -77,7 +77,7 @@ public class GameoverScreenController : MonoBehaviour {
 					victoriesleftText.text = "Only " + (3 - gamesWon) + " more victories to unlock your next plane!";
 				}
 			}
-			if(Singleton<ScoreManager>.Instance.winner.isPlayer) {
+			if(won) {
 				PlayerPrefs.SetInt ("GAMES_WON", gamesWon);
 			}
 		} else {
