@@ -30,9 +30,9 @@ public class GameoverScreenController : MonoBehaviour {
 	void GameManager_StateChanged(GameState state) {
 		if(state == GameState.GameOver) {
 			gameObject.SetActive(true);
-			winnerStuff.SetActive(Singleton<ScoreManager>.Instance.winner.isPlayer);
-			loserStuff.SetActive(!Singleton<ScoreManager>.Instance.winner.isPlayer);
 			bool won = Singleton<ScoreManager>.Instance.winner.isPlayer;
+			winnerStuff.SetActive(won);
+			loserStuff.SetActive(!won);
 			int gamesWon = PlayerPrefs.GetInt ("GAMES_WON", 0) + (won ? 1 : 0);
 			victoriesleftText.text = string.Empty;
 
